@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+
+namespace MilkyChorus {
+    /// <summary>メインフォーム</summary>
+    public partial class MainForm {
+    }
+}
