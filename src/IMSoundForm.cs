@@ -340,7 +340,8 @@ namespace MilkyChorus
 				long val = 0;
 				long matchval = 0;
 				int matchdelta = 0;
-				for(int delta=-32768; delta < 32768 ; delta ++){
+				// Lags that would read before the start of track i are skipped.
+				for(int delta=Math.Max(-32768, -Offset[i]/2); delta < 32768 ; delta ++){
 				    val = 0;
 				    for(int j = 0; j < 4096 ; j ++){
 				
@@ -440,10 +441,11 @@ namespace MilkyChorus
 
 			SecondaryBuffer sbuf = new SecondaryBuffer( desc, mdsDevice );
 
-			// First load is a sixth of the data, but at least 1000000 bytes, so playback can start
-			// before the background read finishes.
+			// First load is a sixth of the data, but at least 1000000 bytes (all of it if shorter), so
+			// playback can start before the background read finishes.
 			int writeunit = wDataSize/FirstReadWavUnit;
 			writeunit = writeunit < 1000000 ? 1000000 : writeunit ;
+			writeunit = writeunit > wDataSize ? wDataSize : writeunit ;
 			sbuf.Write(0,fs,writeunit,LockFlag.None);
 
 			// Byte position where the background read continues.

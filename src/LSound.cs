@@ -18,10 +18,9 @@ namespace MilkyChorus
         bool[] SingerEnable;
         
 		/// <summary>
-		/// Static, so the tick handler set by one LSound is removed by the next call on any
-		/// instance.
+		/// The tick handler this LSound set last, removed from its own timer by the next call.
 		/// </summary>
-		static EventHandler lasthandle;
+		EventHandler lasthandle;
 
 
         

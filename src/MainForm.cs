@@ -410,12 +410,15 @@ namespace MilkyChorus {
         private void PartEditButton_Click(object sender, EventArgs e) {
             if (Playing) {
                 Stop();
-            } else {
-                // Play followed by Stop runs the file check and loads the sound before edit mode
-                // needs Sound and SubForm.
-                Play();
-                Stop();
             }
+            // Play followed by Stop runs the file check and loads the sound before edit mode
+            // needs Sound and SubForm. If Play could not start, it has shown why and edit mode
+            // is not entered.
+            Play();
+            if (!Playing) {
+                return;
+            }
+            Stop();
             EnterPartEditMode();
             SetUpSong();
             SubForm.Show();

@@ -77,6 +77,21 @@ public class MainFormTests : IDisposable
         typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Get<Label>(label), new object[] { EventArgs.Empty });
     void Tick() => Call("SoundTimerTick", null, EventArgs.Empty);
 
+    /// <summary>Runs the action, closing each modal dialog (Play's error message) it opens; returns how many.</summary>
+    static int ClosingDialogs(Action action)
+    {
+        int closed = 0;
+        using (var timer = new Timer { Interval = 50 })
+        {
+            timer.Tick += (s, e) => {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { f.Close(); closed++; }
+            };
+            timer.Start();
+            action();
+        }
+        return closed;
+    }
+
     string[] SingerTexts() => new[] { "KirariButton", "NoelButton", "KobeniButton" }.Select(b => Get<Button>(b).Text).ToArray();
     SecondaryBuffer[] Buffers() => Get<SecondaryBuffer[]>(Get<IMSoundForm>(form.Sound, "IMSound"), "mdsSBufs");
     int[] Volumes() => Buffers().Select(b => b.Volume).ToArray();
@@ -270,5 +285,52 @@ public class MainFormTests : IDisposable
 
         editor.Close();
         Assert.True(form.Enabled);
+    }
+
+    [Fact]
+    public void PartEditWithFailingFolderShowsWhyAndLeavesMainFormEnabled()
+    {
+        // Before any song is loaded.
+        Open(NewDir());
+        Assert.Equal(1, ClosingDialogs(() => Click("PartEditButton")));
+        Assert.True(form.Enabled);
+        Assert.Null(form.Sound);
+
+        // While playing, after the folder has lost its files.
+        Get<TextBox>("KS4FolderTextBox").Text = Songs.Value;
+        Click("PlayButton");
+        Get<TextBox>("KS4FolderTextBox").Text = NewDir();
+        Assert.Equal(1, ClosingDialogs(() => Click("PartEditButton")));
+        Assert.True(form.Enabled);
+        Assert.False(Get<bool>("Playing"));
+    }
+
+    [Fact]
+    public void EachSoundReplacesOnlyItsOwnTickHandler()
+    {
+        string[] files = Directory.GetFiles(Songs.Value).OrderBy(f => f).Skip(2).Take(4).ToArray();
+        using (var first = new LSound(files, false))
+        using (var second = new LSound(files, false))
+        {
+            int oldTicks = 0, newTicks = 0;
+            first.SetTickEvent((s, e) => oldTicks++);
+            second.SetTickEvent((s, e) => { });
+            first.SetTickEvent((s, e) => newTicks++);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (clock.ElapsedMilliseconds < 300) Application.DoEvents();
+            Assert.True(newTicks > 0);
+            Assert.Equal(0, oldTicks);
+        }
+    }
+
+    [Fact]
+    public void AdjustOffsetKeepsLagsInsideTheTrackWhoseOffsetIsZero()
+    {
+        Open(Songs.Value);
+        Click("PlayButton");
+        IMSoundForm sound = Get<IMSoundForm>(form.Sound, "IMSound");
+        Assert.Contains(0, Get<int[]>(sound, "Offset"));
+        sound.AdjustOffset();
+        Assert.All(Get<int[]>(sound, "Offset"), offset => Assert.True(offset >= 0));
     }
 }
