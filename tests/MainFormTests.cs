@@ -120,8 +120,6 @@ public class MainFormTests : IDisposable
         // Voices 3, 4, 5 and the guide (3 again) start 3000, 1000, 2000, 3000 frames in.
         Assert.Equal(4, Buffers().Length);
         Assert.Equal(44100 * 9 * 4 - 8000 - 32768, form.Sound.TailPos);
-        int[] start = Positions();
-        Assert.Equal(new[] { 8000, 0, 4000, 8000 }, start.Select(p => p - start[1]).ToArray());
         System.Threading.Thread.Sleep(200);
         Assert.True(form.Sound.GetCurrentPosition() > 0);
 
@@ -130,6 +128,10 @@ public class MainFormTests : IDisposable
         int stopped = form.Sound.GetCurrentPosition();
         System.Threading.Thread.Sleep(100);
         Assert.Equal(stopped, form.Sound.GetCurrentPosition());
+        // Read while stopped, as the buffers' clocks start one after another.
+        form.Sound.Seek(0);
+        int[] start = Positions();
+        Assert.Equal(new[] { 8000, 0, 4000, 8000 }, start.Select(p => p - start[1]).ToArray());
     }
 
     [Fact]
