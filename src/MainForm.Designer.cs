@@ -399,7 +399,7 @@ namespace MilkyChorus {
             this.Name = "MainForm";
             this.Text = "MilkyWay Chorus Player Ver.1.02";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MainForm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.MinUpDown)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.MaxUpDown)).EndInit();
             this.ResumeLayout(false);

@@ -57,7 +57,7 @@ namespace MilkyChorus {
             InitializeComponent();
         }
 
-        private void Form1_Load(object sender, EventArgs e) {
+        private void MainForm_Load(object sender, EventArgs e) {
             random = new Random();
             SongComboBox.SelectedIndex = 0;
             for (int i = 0;  i < NSinger; i++) {
