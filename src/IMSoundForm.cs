@@ -485,8 +485,8 @@ namespace MilkyChorus
 				throw new Exception( "正しいWAVファイルではありません (No fmt)" );
 			}
 			int waveFmtSize = reader.ReadInt32(); //fmtチャンクのバイトサイズ
-			long waveFmsStart = stream.Position;
-			long next = waveFmsStart + waveFmtSize;
+			long waveFmtStart = stream.Position;
+			long next = waveFmtStart + waveFmtSize;
 
 			wFormat = new WaveFormat();
 			wFormat.FormatTag = (WaveFormatTag)reader.ReadInt16();
